@@ -1,0 +1,23 @@
+using UnityEngine;
+using TMPro;
+
+namespace TMPro
+{
+    [System.Serializable]
+    public class TMP_DigitValidator : TMP_InputValidator
+    {
+        /// <summary>
+        /// Only ASCII digits pass, and returning '\0' rejects the character. The caret moves one
+        /// place for each accepted digit.
+        /// </summary>
+        public override char Validate(ref string text, ref int pos, char ch)
+        {
+            if (ch >= '0' && ch <= '9')
+            {
+                pos += 1;
+                return ch;
+            }
+            return '\0';
+        }
+    }
+}
