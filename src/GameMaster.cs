@@ -362,6 +362,7 @@ public static class GameMaster
     }
     public static void SetSkybox()
     {
+        RenderSettings.skybox = skyboxPrefab;
     }
     public static void SetOptionsMenu()
     {

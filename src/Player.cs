@@ -441,7 +441,8 @@ public class Player : MonoBehaviour
         foreach (GameObject obj in createdObjects) {
             float distance = (transform.position - obj.transform.position).magnitude;
             if (obj.name.Contains("Base") && isThrowerUseAllowed && distance < 0.2) {
-                Debug.LogWarning("Absorb command received but ignored.");
+                Destroy(obj);
+                GameMaster.RemainingPlatforms.IncrementNumberOfPlatformsLeft();
             }
         }
     }
