@@ -162,11 +162,11 @@ public static class Scenes
                 Box("CheatActivator", new Vector3(0, 0.93f, -3.8f), new Vector3(1, 0.24f, 0.1f), true).AddComponent<CheatActivator>();
                 break;
             case 2:
-                GameObject key = Box("Key", new Vector3(0, 0.025f, -0.2f), new Vector3(0.05f, 0.05f, 0.05f));
+                Make("ThrowerDrop", new Vector3(0, 0, -0.2f)).AddComponent<ThrowerDrop>();
+                GameObject key = Box("Key", new Vector3(0, 0.025f, -0.8f), new Vector3(0.05f, 0.05f, 0.05f));
                 key.AddComponent<Rigidbody>();
                 key.AddComponent<Key>();
                 Make("CageDoor", new Vector3(0, 0, -0.5f)).AddComponent<CageDoor>().key = key;
-                Make("ThrowerDrop", new Vector3(0, 0, -0.9f)).AddComponent<ThrowerDrop>();
                 break;
             case 4:
                 Box("KillerObject", new Vector3(0, 0.12f, -1), new Vector3(1, 0.24f, 0.1f), true).AddComponent<KillerObject>();

@@ -33,7 +33,8 @@ public class LevelTests : Game
         Assert.Same(GameMaster.player, player);
         Assert.Equal(new Vector3(1, 2, 3.5f).ToString(), PlayerAt.ToString());
         Assert.Equal(90, player.transform.GetChild(0).eulerAngles.y, 2);
-        Assert.All(player.transform.GetChild(0).GetChild(1).GetComponentsInChildrenOrSelf(), r => Assert.True(r.enabled));
+        Assert.True(player.transform.GetChild(0).GetChild(1).GetChild(0).GetComponent<MeshRenderer>().enabled);
+        Assert.True(player.transform.GetChild(0).GetChild(1).GetChild(1).GetComponent<MeshRenderer>().enabled);
         Assert.Equal(RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionX, PlayerBody.constraints);
         Assert.DoesNotContain(All<GameObject>(), o => o.name == "Ground(Clone)");
         Assert.NotNull(GameObject.Find("SettingsMenu(Clone)"));
@@ -218,10 +219,4 @@ public class LevelTests : Game
         Run(1);
         Assert.Equal((before + Mathf.Sin(Time.realtimeSinceStartup) * 0.1f + 360) % 360, camera.eulerAngles.y, 3);
     }
-}
-
-static class RendererChildren
-{
-    public static MeshRenderer[] GetComponentsInChildrenOrSelf(this Transform thrower) =>
-        new[] { thrower.GetChild(0).GetComponent<MeshRenderer>(), thrower.GetChild(1).GetComponent<MeshRenderer>() };
 }
