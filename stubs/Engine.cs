@@ -192,7 +192,7 @@ namespace UnityEngine
                 return method?.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { argument });
             }
             catch (TargetInvocationException e) {
-                Debug.LogError(e.InnerException.ToString());
+                Console.WriteLine("Error: " + e.InnerException);
                 return null;
             }
         }
@@ -233,7 +233,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }
 
     public static class Application

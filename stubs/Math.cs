@@ -43,7 +43,9 @@ namespace UnityEngine
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
+        public override string ToString() => $"({Show(x)}, {Show(y)}, {Show(z)})";
+
+        private static string Show(float f) => (Math.Round(f, 2) + 0.0).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public struct Quaternion

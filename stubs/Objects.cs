@@ -64,7 +64,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
 
         public static GameObject Find(string name) =>
             Engine.objects.FirstOrDefault(o => !o.destroyed && o.name == name);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: rigidbodies, box colliders, contacts, triggers, line casts and
-// particles. Each box is taken as the world-axis box around its scaled, turned shape.
+// particles. Each box is taken as the world-axis box around its scaled, turned shape. A body that
+// rests on a box loses sideways speed to friction, so that a walk stops when its input ends.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -27,6 +27,15 @@ public class ObjectTests : Game
         Run(12);
         Assert.Empty(All<Munition>());
         Assert.Equal(1, Platforms);
+
+        Run(1, "Restart=1");
+        Run(1, "Secundary=1");
+        Run(48, "Horizontal=1");
+        Run(40);
+        Assert.Single(All<Munition>());
+        Run(48, "Horizontal=-1");
+        Run(20);
+        Assert.Empty(All<Munition>());
     }
 
     [Fact]
