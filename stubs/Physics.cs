@@ -16,7 +16,6 @@ namespace UnityEngine
     public enum RigidbodyConstraints
     {
         FreezePositionX = 2,
-        FreezePositionY = 4,
         FreezePositionZ = 8,
         FreezeRotation = 112
     }
