@@ -113,10 +113,8 @@ public class ObjectTests : Game
         Assert.False(GameObject.Find("Audio Source").GetComponent<AudioSource>().isPlaying);
         Run(2);
         Assert.True(GameObject.Find("Audio Source").GetComponent<AudioSource>().isPlaying);
-        float shotAt = 0;
-        while (shotAt == 0 && Time.timeSinceLevelLoad < 20) {
+        while (!Playing("Shot") && Time.timeSinceLevelLoad < 20) {
             Run(1);
-            shotAt = Playing("Shot") ? Time.timeSinceLevelLoad : 0;
         }
         GameObject boss = GameObject.Find("Boss");
         Assert.True((boss.transform.position - PlayerAt).magnitude <= 2.1f);
