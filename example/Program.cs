@@ -24,10 +24,15 @@ public static class Program
 
     private static string Run(string[] words)
     {
+        string command = string.Join(" ", words);
         if (int.TryParse(words[0], out int frames)) {
             foreach (string axis in words.Skip(1)) {
                 string[] pair = axis.Split('=');
-                Input.axes[pair[0].Replace('_', ' ')] = float.Parse(pair[1], CultureInfo.InvariantCulture);
+                if (pair.Length != 2 || !Number(pair[1], out float value)) {
+                    Input.axes.Clear();
+                    return "Unknown command here: " + command;
+                }
+                Input.axes[pair[0].Replace('_', ' ')] = value;
             }
             for (int i = 0; i < frames && !Engine.hasQuit; i++) {
                 Engine.Step();
@@ -35,10 +40,9 @@ public static class Program
             Input.axes.Clear();
             return Status();
         }
-        string command = string.Join(" ", words);
         SettingsMenu settings = UnityEngine.Object.FindObjectsOfType<SettingsMenu>().FirstOrDefault();
-        if (words[0] == "mouse" && words.Length == 3) {
-            Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
+        if (words[0] == "mouse" && words.Length == 3 && Number(words[1], out float x) && Number(words[2], out float y)) {
+            Input.mousePosition = new Vector3(x, y, 0);
             return "Mouse at " + Input.mousePosition + ".";
         }
         if (command == "click Play") {
@@ -53,8 +57,8 @@ public static class Program
             settings.Quit();
             return "Quit clicked.";
         }
-        if (words[0] == "quality" && words.Length == 2 && settings != null) {
-            settings.SetQuality(int.Parse(words[1]));
+        if (words[0] == "quality" && words.Length == 2 && int.TryParse(words[1], out int quality) && settings != null) {
+            settings.SetQuality(quality);
             return "Quality set to " + QualitySettings.GetQualityLevel() + ".";
         }
         if (words[0] == "show" && words.Length > 1) {
@@ -69,8 +73,11 @@ public static class Program
             }
             return "Field reads \"" + text + "\".";
         }
-        return "Unknown command here: " + string.Join(" ", words);
+        return "Unknown command here: " + command;
     }
+
+    private static bool Number(string word, out float value) =>
+        float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
     /// <summary>Scene, time, player, the platforms message and the sounds playing.</summary>
     private static string Status()

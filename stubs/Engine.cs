@@ -47,21 +47,14 @@ namespace UnityEngine
             Load(0);
         }
 
-        /// <summary>One frame: Start, Update, coroutines, physics, animation, then destroys and loads.</summary>
+        /// <summary>One frame: Start, Update, coroutines, physics, animation, then destroys and a load, whose scripts get Start at once.</summary>
         public static void Step()
         {
             Time.deltaTime = 1f / 60;
             Time.time += Time.deltaTime;
             Time.timeSinceLevelLoad += Time.deltaTime;
             Time.realtimeSinceStartup += Time.deltaTime;
-            List<Behaviour> behaviours = FindAll<Behaviour>();
-            foreach (Behaviour b in behaviours.Where(b => b.enabled && !b.started && !b.destroyed)) {
-                b.started = true;
-                if (Send(b, "Start", null) is IEnumerator routine) {
-                    coroutines.Add((b as MonoBehaviour, routine, Time.time));
-                    Resume(coroutines.Count - 1);
-                }
-            }
+            List<Behaviour> behaviours = StartScripts();
             foreach (Behaviour b in behaviours.Where(b => b.enabled && b.started && !b.destroyed)) {
                 Send(b, "Update", null);
             }
@@ -83,6 +76,20 @@ namespace UnityEngine
             if (sceneToLoad >= 0 && !hasQuit) {
                 Load(sceneToLoad);
             }
+        }
+
+        /// <summary>Sends Start to the scripts that have not had it, and returns every behaviour.</summary>
+        private static List<Behaviour> StartScripts()
+        {
+            List<Behaviour> behaviours = FindAll<Behaviour>();
+            foreach (Behaviour b in behaviours.Where(b => b.enabled && !b.started && !b.destroyed)) {
+                b.started = true;
+                if (Send(b, "Start", null) is IEnumerator routine) {
+                    coroutines.Add((b as MonoBehaviour, routine, Time.time));
+                    Resume(coroutines.Count - 1);
+                }
+            }
+            return behaviours;
         }
 
         private static void Resume(int index)
@@ -114,6 +121,7 @@ namespace UnityEngine
                 Send(component, "Awake", null);
             }
             SceneLoaded?.Invoke(index);
+            StartScripts();
         }
 
         private static GameObject Root(GameObject gameObject) =>
