@@ -149,8 +149,7 @@ namespace UnityEngine
             }
         }
 
-        internal static List<T> FindAll<T>() where T : Component =>
-            objects.Where(o => !o.destroyed).SelectMany(o => o.components).OfType<T>().ToList();
+        internal static List<T> FindAll<T>() where T : Component => Object.FindObjectsOfType<T>().ToList();
 
         /// <summary>A copy of the whole hierarchy; its scripts get Awake at once unless a scene is being built.</summary>
         internal static GameObject Clone(GameObject original, Vector3? position, Quaternion? rotation)
