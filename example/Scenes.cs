@@ -121,7 +121,7 @@ public static class Scenes
         Object.Instantiate(levelChanger);
         GameObject menuCamera = Make("Main Camera", new Vector3(0, 1, -5));
         menuCamera.AddComponent<Camera>();
-        menuCamera.AddComponent<scr_camera>().rotate_amount = 0.1f;
+        menuCamera.AddComponent<scr_camera>().rotate_amount = 6;
     }
 
     /// <summary>

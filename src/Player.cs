@@ -61,6 +61,8 @@ public class Player : MonoBehaviour
     {
         // When disabled, nothing runs, including IsGrounded, so jump timers freeze.
         if (isControllerEnabled) {
+            // The jump timer falls once a frame, however often IsGrounded is called.
+            timerToJump -= Time.deltaTime;
             if (ShouldWalk())
             {
                 Walk();
@@ -287,9 +289,6 @@ public class Player : MonoBehaviour
 
     public bool IsGrounded()
     {
-        // Called several times per frame, so the jump timer falls by a multiple of deltaTime each
-        // frame, not by deltaTime once.
-        timerToJump -= Time.deltaTime;
         if (System.Math.Abs(rigidbodyComponent.velocity.y) < 0.1 && timerToJump <= 1f) {
             return true;
         }

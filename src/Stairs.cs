@@ -4,6 +4,7 @@ using UnityEngine;
 public class Stairs : MonoBehaviour {
     private GameObject player;
     private Rigidbody playerRigidbodyComponent;
+    private bool isThePlayerAtTheseStairs;
     
     void Start() {
         this.player = GameMaster.player;
@@ -22,9 +23,13 @@ public class Stairs : MonoBehaviour {
         if (Math.Abs(newDifferenceVector.z) < 0.1 && Math.Abs(newDifferenceVector.y) < 0.05 
             && player.GetComponent<Player>().IsGrounded()) {
 
+            this.isThePlayerAtTheseStairs = true;
             this.player.GetComponent<Player>().SetIsClimbAllowed(true);
             this.playerRigidbodyComponent.useGravity = false;
-        } else {
+        } else if (this.isThePlayerAtTheseStairs) {
+            // Only the stairs that the player leaves give climbing and gravity back, so other
+            // stairs in the level don't undo the ones in use.
+            this.isThePlayerAtTheseStairs = false;
             this.player.GetComponent<Player>().SetIsClimbAllowed(false);
             this.playerRigidbodyComponent.useGravity = true;
         }

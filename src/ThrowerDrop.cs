@@ -71,7 +71,8 @@ public class ThrowerDrop : MonoBehaviour {
             }
         }
 
-        if (this.hasTheThrowerFell && !this.isThePlayerWaitingToCatch) {
+        if (this.hasTheThrowerFell && !this.isThePlayerWaitingToCatch
+            && !this.player.GetComponent<Player>().GetIsThrowerUseAllowed()) {
             // The axis must read exactly 1, a full press.
             if (Input.GetAxis("Secundary") == 1) {
                 this.player.GetComponent<Player>().Catch();

@@ -13,8 +13,8 @@ public class scr_camera : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Adds a sine term to the current yaw every frame. realtimeSinceStartup keeps it moving
+        // Turns the yaw at a sine of rotate_amount degrees per second. Real time keeps it moving
         // even when timeScale is 0.
-        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, Mathf.Sin(Time.realtimeSinceStartup) * rotate_amount + transform.eulerAngles.y, transform.eulerAngles.z);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, Mathf.Sin(Time.realtimeSinceStartup) * rotate_amount * Time.unscaledDeltaTime + transform.eulerAngles.y, transform.eulerAngles.z);
     }
 }

@@ -50,7 +50,7 @@ namespace UnityEngine
         /// <summary>One frame: Start, Update, coroutines, physics, animation, then destroys and a load, whose scripts get Start at once.</summary>
         public static void Step()
         {
-            Time.deltaTime = 1f / 60;
+            Time.deltaTime = Time.unscaledDeltaTime = 1f / 60;
             Time.time += Time.deltaTime;
             Time.timeSinceLevelLoad += Time.deltaTime;
             Time.realtimeSinceStartup += Time.deltaTime;
@@ -222,6 +222,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }

@@ -57,6 +57,10 @@ public class ObjectTests : Game
         Assert.True(GameMaster.player.transform.GetChild(0).GetChild(1).GetChild(0).GetComponent<MeshRenderer>().enabled);
         Assert.Equal(3, Platforms);
         Assert.True(GameMaster.player.GetComponent<Player>().GetIsThrowerUseAllowed());
+        // Once caught, another press catches nothing.
+        Model.SetBool("catch", false);
+        Run(1, "Secundary=1");
+        Assert.False(Model.GetBool("catch"));
     }
 
     [Fact]

@@ -39,6 +39,8 @@ public class PlayerTests : Game
     public void StairsLetTheGroundedPlayerClimbWithGravityOff()
     {
         Load(1);
+        // A second staircase away from the player leaves the first one's climbing alone.
+        Object.Instantiate(GameObject.Find("Stairs"), new Vector3(0, 0.93f, 5), Quaternion.identity);
         Run(60, "Horizontal=-1");
         Assert.Equal(-4.2f, PlayerAt.z, 2);
         Run(12, "Vertical=1");
