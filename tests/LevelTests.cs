@@ -217,6 +217,6 @@ public class LevelTests : Game
         Transform camera = GameObject.Find("Main Camera").transform;
         float before = camera.eulerAngles.y;
         Run(1);
-        Assert.Equal((before + Mathf.Sin(Time.realtimeSinceStartup) * 0.1f + 360) % 360, camera.eulerAngles.y, 3);
+        Assert.Equal((before + Mathf.Sin(Time.realtimeSinceStartup) * 6 * Time.unscaledDeltaTime + 360) % 360, camera.eulerAngles.y, 3);
     }
 }
