@@ -24,8 +24,7 @@ public class RemainingPlatformsMessage : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        string textValue = (GameMaster.RemainingPlatforms.GetNumberOfPlatformsLeft()) + " RP";
-        ((TextMeshProUGUI)textObject.GetComponent<TextMeshProUGUI>()).text = textValue;
+        textObject.GetComponent<TextMeshProUGUI>().text = GameMaster.RemainingPlatforms.GetNumberOfPlatformsLeft() + " RP";
         GetComponent<Canvas>().enabled = isVisible;
         if (player.GetComponent<Player>().GetIsThrowerUseAllowed()) {
             if (GameMaster.RemainingPlatforms.GetNumberOfPlatformsLeft() <= 0) {
