@@ -191,39 +191,39 @@ public static class GameMaster
                 playerRot = Quaternion.identity * Quaternion.Euler(Vector3.up * 90);
                 break;
             case 2:
-                playerPos = new Vector3(0, 0, 0.3f); ;
+                playerPos = new Vector3(0, 0, 0.3f);
                 playerRot = Quaternion.identity * Quaternion.Euler(Vector3.up * 90);
                 break;
             case 3:
-                playerPos = new Vector3(1, 2, 3.5f); ;
+                playerPos = new Vector3(1, 2, 3.5f);
                 playerRot = Quaternion.identity * Quaternion.Euler(Vector3.up * 90);
                 break;
             case 4:
-                playerPos = new Vector3(0, 0, -0.3f); ;
+                playerPos = new Vector3(0, 0, -0.3f);
                 playerRot = Quaternion.identity * Quaternion.Euler(Vector3.up * 90);
                 break;
             case 5:
-                playerPos = new Vector3(0.2f, -0.45f, -1.7f); ;
+                playerPos = new Vector3(0.2f, -0.45f, -1.7f);
                 playerRot = Quaternion.identity * Quaternion.Euler(Vector3.up * 90);
                 break;
             case 6:
-                playerPos = new Vector3(0.03f, -0.45f, 2.3f); ;
+                playerPos = new Vector3(0.03f, -0.45f, 2.3f);
                 playerRot = Quaternion.identity * Quaternion.Euler(Vector3.up * 90);
                 break;
             case 7:
-                playerPos = new Vector3(0, 1.32f, -4.25f); ;
+                playerPos = new Vector3(0, 1.32f, -4.25f);
                 playerRot = Quaternion.identity * Quaternion.Euler(Vector3.up * 90);
                 break;
             case 8:
-                playerPos = new Vector3(0, 0, 5); ;
+                playerPos = new Vector3(0, 0, 5);
                 playerRot = Quaternion.identity * Quaternion.Euler(Vector3.up * 90);
                 break;
             case 9:
-                playerPos = new Vector3(0, -4.4f, 5.75f); ;
+                playerPos = new Vector3(0, -4.4f, 5.75f);
                 playerRot = Quaternion.identity;
                 break;
             case 10:
-                playerPos = new Vector3(39.25f, -1.5f, 5.75f); ;
+                playerPos = new Vector3(39.25f, -1.5f, 5.75f);
                 playerRot = Quaternion.identity;
                 break;
             default:
