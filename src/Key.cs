@@ -18,7 +18,7 @@ public class Key : MonoBehaviour {
     
     void Start() {
         this.player = GameMaster.player;
-        this.rigidbodyComponent = base.GetComponent<Rigidbody>();
+        this.rigidbodyComponent = this.GetComponent<Rigidbody>();
         this.isHolding = false;
         this.isThePlayerWaitingToHold = false;
         this.timerToHold = 0;
