@@ -16,14 +16,14 @@ public class Ending : MonoBehaviour {
         auxiliary1 = transform.GetChild(0).gameObject;
         auxiliary2 = transform.GetChild(1).gameObject;
 
-        GameObject backup;
+        GameObject auxiliaryModel;
 
-        backup = auxiliary1.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject;
+        auxiliaryModel = auxiliary1.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject;
         // Auxiliaries start idle with walkState 0. They switch to 1 when the ending starts.
-        backup.GetComponent<Animator>().SetInteger("walkState", 0);
+        auxiliaryModel.GetComponent<Animator>().SetInteger("walkState", 0);
 
-        backup = auxiliary2.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject;
-        backup.GetComponent<Animator>().SetInteger("walkState", 0);
+        auxiliaryModel = auxiliary2.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject;
+        auxiliaryModel.GetComponent<Animator>().SetInteger("walkState", 0);
     }
 
     void Update() {
@@ -71,13 +71,13 @@ public class Ending : MonoBehaviour {
 
                 GameMaster.remainingPlatformsMessage.GetComponent<RemainingPlatformsMessage>().Deactivate();
 
-                GameObject backup;
+                GameObject auxiliaryModel;
 
-                backup = auxiliary1.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject;
-                backup.GetComponent<Animator>().SetInteger("walkState", 1);
+                auxiliaryModel = auxiliary1.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject;
+                auxiliaryModel.GetComponent<Animator>().SetInteger("walkState", 1);
 
-                backup = auxiliary2.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject;
-                backup.GetComponent<Animator>().SetInteger("walkState", 1);
+                auxiliaryModel = auxiliary2.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject;
+                auxiliaryModel.GetComponent<Animator>().SetInteger("walkState", 1);
             } else {
                 Vector3 auxiliarDistanceToPlayer1 = GameMaster.player.transform.position - auxiliary1.transform.position;
                 // y is dropped so the auxiliaries only turn about the vertical axis to face the
