@@ -19,9 +19,8 @@ public class FrictionBase : MonoBehaviour
         player = GameMaster.player;
         // Scaling y by 10 makes the zone very thin vertically: a 0.035 height gap already reaches
         // the 0.35 limit.
-        Vector3 auxVector = new Vector3(1, 10, 1);
         Vector3 distanceToPoint = transform.position - player.transform.position;
-        distanceToPoint.Scale(auxVector);
+        distanceToPoint.Scale(new Vector3(1, 10, 1));
         if (distanceToPoint.magnitude < 0.35) {
             player.GetComponent<Player>().SetIsSlow(true);
         }

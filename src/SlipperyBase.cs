@@ -20,9 +20,8 @@ public class SlipperyBase : MonoBehaviour
         player = GameMaster.player;
         // The height difference counts tenfold, so only a player level with the platform is
         // affected.
-        Vector3 auxVector = new Vector3(1, 10, 1);
         Vector3 distanceToPoint = transform.position - player.transform.position;
-        distanceToPoint.Scale(auxVector);
+        distanceToPoint.Scale(new Vector3(1, 10, 1));
         if (distanceToPoint.magnitude < 0.35) {
             player.GetComponent<Player>().SetIsSlipping(true);
         }

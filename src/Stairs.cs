@@ -14,12 +14,11 @@ public class Stairs : MonoBehaviour {
     void Update() {
         // Scaling drops x, keeps z, and shrinks y by 0.1. So the y limit of 0.05 means a real
         // height gap under 0.5, and the z limit 0.1 is unscaled.
-        Vector3 vectorOfSweap = new Vector3(0, 0.1f, 1);
         Vector3 newDifferenceVector;
 
         // The player's position is raised 0.12 before measuring.
         newDifferenceVector = this.transform.position - (this.player.transform.position + 0.12f * Vector3.up);
-        newDifferenceVector.Scale(vectorOfSweap);
+        newDifferenceVector.Scale(new Vector3(0, 0.1f, 1));
         if (Math.Abs(newDifferenceVector.z) < 0.1 && Math.Abs(newDifferenceVector.y) < 0.05 
             && player.GetComponent<Player>().IsGrounded()) {
 
