@@ -90,12 +90,11 @@ public class Boss : MonoBehaviour
 
     private void Walk()
     {
-        float velocity = baseWalkVelocity;
         Vector3 velocityVector = rigidbodyComponent.velocity;
         // Inside both limits the boss walks straight along +z at base speed; past either limit it
         // moves at unit speed along its yaw.
         if (this.transform.position.z <= zLimit && this.transform.position.x <= xLimit) {
-            velocityVector.z = velocity;
+            velocityVector.z = baseWalkVelocity;
         }
         else {
             // Degrees to radians; at yaw 0 this gives x = 1, z = 0, and at yaw 90 gives x = 0, z =
