@@ -3,8 +3,7 @@ using UnityEngine.SceneManagement;
 
 public class KillerObject : MonoBehaviour {
     private void OnTriggerEnter(Collider other) {
-        Scene actualScene = SceneManager.GetActiveScene();
-        int actualSceneIndex = actualScene.buildIndex;
+        int actualSceneIndex = SceneManager.GetActiveScene().buildIndex;
 
         // Any collider entering triggers a reload. Build indexes 4 and 6 also play "Hot" and pass
         // true.
