@@ -37,7 +37,7 @@ public class SettingsMenu : MonoBehaviour
     }
 
     public void Quit() {
-        // The scene after the last level is the menu that Quit returns to.
+        // No scene comes after the last level, so the fade ends in LevelChanger quitting the game.
         GameMaster.levelChanger.GetComponent<LevelChanger>().FadeToLevel(GameMaster.lastLevelIndex + 1, true);
     }
 }
