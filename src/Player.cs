@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class Player : MonoBehaviour
 {
-    public readonly float baseWalkVelocity = 1, baseClimSpeed = 1, baseJumpHeight = 2, baseTurnSpeed = 720;
+    public readonly float baseWalkVelocity = 1, baseClimSpeed = 1, baseJumpVelocity = 2, baseTurnSpeed = 720;
     public readonly float maxThrowerTargetDistance = 0.72f, minThrowerTargetDistance = 0.32f;
 
     private GameObject levelChanger;
@@ -250,9 +250,9 @@ public class Player : MonoBehaviour
 		GameMaster.audioManager.Play("Jump");
 
 		rigidbodyComponent.useGravity = true;
-        // Impulse times mass gives an upward velocity change of baseJumpHeight, 2 units per
+        // Impulse times mass gives an upward velocity change of baseJumpVelocity, 2 units per
         // second, whatever the mass.
-        rigidbodyComponent.AddForce(0f, baseJumpHeight * rigidbodyComponent.mass, 0f, ForceMode.Impulse);
+        rigidbodyComponent.AddForce(0f, baseJumpVelocity * rigidbodyComponent.mass, 0f, ForceMode.Impulse);
         terryAnimator.SetTrigger("jump");
         // While above 1, IsGrounded reports false, so about 0.33 s after jumping the player counts
         // as airborne even at the apex.
